@@ -128,12 +128,9 @@ public class SceneController : MonoBehaviour
                 isActiveSecondChance = false;
             }
         }
-        // GetKey is held-state, so QuitGame runs every frame while Back is down; it uses
-        // GetKeyDown itself to count a press only once.
-        if (Input.GetKey(KeyCode.Escape))
-        {
-            QuitGame();
-        }
+        // QuitGame runs every frame, so the "press again" window counts down; it uses GetKeyDown
+        // itself to count a press only once.
+        QuitGame();
         
     }
     private void RemoveOldScene()
