@@ -180,8 +180,9 @@ public static class Example
         int knives = scene.knifeTotal.activeInHierarchy
             ? Children(scene.knifeTotal.transform).Count(k => !k.GetComponent<Image>().color.Equals(scene.color[0])) : 0;
         KnifePool pool = scene.gameManager.transform.GetChild(0).GetChild(0).GetComponent<KnifePool>();
+        GameObject buy = scene.shopObject.GetComponent<ShopController>().buyObject;
         string line = string.Format(CultureInfo.InvariantCulture,
-            "[screen] stage=\"{0}\" score={1} apples={2} best={3} knives={4} stuck={5} fruit={6} panel=\"{7}\" skin={8} ready={9} sound={10} video={11} rate={12} time={13} target={14:0.0} toast=\"{15}\" fx={16}",
+            "[screen] stage=\"{0}\" score={1} apples={2} best={3} knives={4} stuck={5} fruit={6} panel=\"{7}\" skin={8} ready={9} sound={10} video={11} rate={12} time={13} target={14:0.0} halves={15} price={16} toast=\"{17}\" fx={18}",
             scene.stage.activeInHierarchy ? scene.stage.GetComponent<Text>().text : "",
             score.scoreText.GetComponent<Text>().text, score.appleText.GetComponent<Text>().text, score.highscore, knives,
             onTarget ? target.GetChild(1).childCount : 0, onTarget ? Children(target.GetChild(2)).Count(a => a.activeSelf) : 0,
@@ -190,7 +191,10 @@ public static class Example
             scene.btnSound.GetComponent<Image>().sprite == scene.SoundSprite[0] ? "on" : "off",
             adsCanvas.GetChild(0).GetComponent<StreamVideo>().videoPlayer.isPlaying ? "playing" : "off",
             adsCanvas.GetChild(1).gameObject.activeSelf ? "shown" : "hidden", Time.timeScale,
-            target.localRotation.eulerAngles.z, ToastHelper.lastToast, string.Join(",", Host.played));
+            target.localRotation.eulerAngles.z,
+            Children(scene.gameManager.transform.GetChild(4)).Count(h => h.activeInHierarchy),
+            buy.activeInHierarchy ? buy.transform.GetChild(1).GetChild(1).GetComponent<Text>().text : "-",
+            ToastHelper.lastToast, string.Join(",", Host.played));
         Host.played.Clear();
         return line;
     }
