@@ -133,7 +133,7 @@ public static class Example
         if (Time.timeScale == 0)
             return "the game is paused: nothing moves";
         KnifePool pool = scene.gameManager.transform.GetChild(0).GetChild(0).GetComponent<KnifePool>();
-        GameObject knife = pool.poolUsed.FirstOrDefault(k => k.tag == "knife" && k.activeInHierarchy
+        GameObject knife = pool.poolUsed?.FirstOrDefault(k => k.tag == "knife" && k.activeInHierarchy
             && k.GetComponent<BoxCollider2D>().enabled && k.GetComponent<Rigidbody2D>().velocity.y > 0);
         if (knife == null)
             return "no knife in flight";

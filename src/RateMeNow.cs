@@ -17,7 +17,7 @@ public class RateMeNow : MonoBehaviour
 
     public void RateBtn()
     {
-#if UNITY_IOS
+#if UNITY_IOS || UNITY_TVOS
         GetComponent<AppstoreHandler>().openAppInStore(appStoreID);
 #else
         Application.OpenURL(storeUrl);

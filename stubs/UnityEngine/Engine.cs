@@ -253,12 +253,8 @@ namespace UnityEngine
         public static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 
-        /// <summary>The key is down, and held, on the next frame.</summary>
-        public static void PressKey(KeyCode key)
-        {
-            Input.held.Add(key);
-            Input.down.Add(key);
-        }
+        /// <summary>The key goes down on the next frame.</summary>
+        public static void PressKey(KeyCode key) => Input.down.Add(key);
 
         /// <summary>A touch, and the mouse it simulates, begins on the next frame.</summary>
         public static void Touch(bool overUI)
@@ -320,7 +316,6 @@ namespace UnityEngine
                 }
             }
             toUnload.Clear();
-            Input.held.Clear();
             Input.down.Clear();
             Input.touchList = new Touch[0];
             Input.mouseDown = false;
