@@ -181,6 +181,7 @@ public static class Example
             ? Children(scene.knifeTotal.transform).Count(k => !k.GetComponent<Image>().color.Equals(scene.color[0])) : 0;
         KnifePool pool = scene.gameManager.transform.GetChild(0).GetChild(0).GetComponent<KnifePool>();
         GameObject buy = scene.shopObject.GetComponent<ShopController>().buyObject;
+        StreamVideo video = adsCanvas.GetChild(0).GetComponent<StreamVideo>();
         string line = string.Format(CultureInfo.InvariantCulture,
             "[screen] stage=\"{0}\" score={1} apples={2} best={3} knives={4} stuck={5} fruit={6} panel=\"{7}\" skin={8} ready={9} sound={10} video={11} rate={12} time={13} target={14:0.0} halves={15} price={16} toast=\"{17}\" fx={18}",
             scene.stage.activeInHierarchy ? scene.stage.GetComponent<Text>().text : "",
@@ -189,7 +190,7 @@ public static class Example
             panel, scene.GetComponent<KeyPre>().current_skin_knife,
             onTarget && pool.PoolPrefab.Count > 0 && pool.PoolPrefab[0].activeSelf ? pool.PoolPrefab[0].GetComponent<SpriteRenderer>().sprite?.name : "-",
             scene.btnSound.GetComponent<Image>().sprite == scene.SoundSprite[0] ? "on" : "off",
-            adsCanvas.GetChild(0).GetComponent<StreamVideo>().videoPlayer.isPlaying ? "playing" : "off",
+            video.videoPlayer.isPlaying ? "playing" : video.gameObject.activeSelf ? "shown" : "off",
             adsCanvas.GetChild(1).gameObject.activeSelf ? "shown" : "hidden", Time.timeScale,
             target.localRotation.eulerAngles.z,
             Children(scene.gameManager.transform.GetChild(4)).Count(h => h.activeInHierarchy),

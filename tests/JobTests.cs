@@ -126,6 +126,7 @@ public class JobTests
         Assert.Contains("\"highscore\":\"" + game["score"] + "\"", File.ReadAllText(game.Prefs));
         Assert.Equal(1, game.Count("Reporting score " + game["score"]));
         Assert.Equal("playing", game.Send("wait 0.1")["video"]);
+        Assert.Equal("off", game.Send("shop")["video"]);
     }
 
     [Fact]
@@ -159,10 +160,12 @@ public class JobTests
         game.Throw();
         game.Lose();
         game.Send("wait 0.9");
+        Assert.Equal("playing", game.Screen["video"]);
         game.Send("play");
         Assert.Equal("playing", game.Panel);
         Assert.Equal("STAGE 1", game.Screen["stage"]);
         Assert.Equal(0, game["score"]);
+        Assert.Equal("off", game.Screen["video"]);
         Assert.Equal(0, game.Count("AdsLog: Load Reward"));
         game.Send("wait 0.3");
         game.Replay();
