@@ -203,9 +203,12 @@ public class JobTests
         Assert.Equal("-", game.Screen["price"]);
         game.Send("skin 5");
         Assert.Equal("50", game.Screen["price"]);
+        string saved = File.ReadAllText(game.Prefs);
         game.Send("buy");
         Assert.Equal("Sorry, you do not have enough apples!", game.Screen["toast"]);
         Assert.Equal(3, game["skin"]);
+        Assert.Equal(0, game["apples"]);
+        Assert.Equal(saved, File.ReadAllText(game.Prefs));
         game.Send("shop");
         Assert.Equal("menu", game.Panel);
         game.Play();

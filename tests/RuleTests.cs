@@ -132,7 +132,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void BuyTakesApplesOnlyWhenThereAreEnough()
+    public void BuyTakesTheApplesAndKeepsTheSkin()
     {
         using Game game = new Game(Game.NewFile("{\"total_apple\":\"100\"}"));
         Assert.Equal(100, game["apples"]);
@@ -144,12 +144,7 @@ public class RuleTests
         Assert.Equal("-", game.Screen["price"]);
         string saved = File.ReadAllText(game.Prefs);
         Assert.Contains("\"buy_Skin\":\"0,5\"", saved);
-        game.Send("skin 6");
-        game.Send("buy");
-        Assert.Equal("Sorry, you do not have enough apples!", game.Screen["toast"]);
-        Assert.Equal(50, game["apples"]);
-        Assert.Equal(5, game["skin"]);
-        Assert.Equal(saved, File.ReadAllText(game.Prefs));
+        Assert.Contains("\"total_apple\":\"50\"", saved);
     }
 
     [Fact]
