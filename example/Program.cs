@@ -177,8 +177,10 @@ public static class Example
             : scene.GameCanvas.activeSelf && scene.GameCanvas.transform.GetChild(1).gameObject.activeSelf ? "game over"
             : scene.gameManager.activeSelf ? "playing" : "menu";
         bool onTarget = target.gameObject.activeInHierarchy;
+        // Knife icons on screen and not greyed: the panel's, and any left shown by the icon pool.
         int knives = scene.knifeTotal.activeInHierarchy
-            ? Children(scene.knifeTotal.transform).Count(k => !k.GetComponent<Image>().color.Equals(scene.color[0])) : 0;
+            ? Children(scene.knifeTotal.transform).Concat(Children(scene.gameManager.transform.GetChild(0).GetChild(1)))
+                .Count(k => k.activeInHierarchy && !k.GetComponent<Image>().color.Equals(scene.color[0])) : 0;
         KnifePool pool = scene.gameManager.transform.GetChild(0).GetChild(0).GetComponent<KnifePool>();
         GameObject buy = scene.shopObject.GetComponent<ShopController>().buyObject;
         StreamVideo video = adsCanvas.GetChild(0).GetComponent<StreamVideo>();

@@ -328,6 +328,7 @@ public class AdsManager : MonoBehaviour
     public void AdmobRequestInterstitial()
     {
         string adUnitId = admob_interID;
+        if (ad_interstitial != null) ad_interstitial.Destroy();
         ad_interstitial = new GoogleMobileAds.Api.InterstitialAd(adUnitId);
 
 
@@ -576,9 +577,10 @@ public class AdsManager : MonoBehaviour
             fetchTask = FirebaseRemoteConfig.FetchAsync(TimeSpan.FromTicks(36000000000));
         }
 
-        // ContinueWith runs FetchComplete on a task-pool thread, not the Unity main thread, so the
-        // fields it sets are written from that thread.
-        fetchTask.ContinueWith(FetchComplete);
+        // FetchComplete runs on the Unity main thread, where the fields it sets are read; an error
+        // it throws is logged rather than lost with the continuation task.
+        fetchTask.ContinueWith(FetchComplete, TaskScheduler.FromCurrentSynchronizationContext())
+            .ContinueWith(t => UnityEngine.Debug.Log("Remote data not read: " + t.Exception.InnerException.Message), TaskContinuationOptions.OnlyOnFaulted);
     }
 
     void FetchComplete(Task fetchTask)

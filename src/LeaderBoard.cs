@@ -47,7 +47,7 @@ public class LeaderBoard : MonoBehaviour
 	/// </summary>
 	public static void AddScoreToLearderBoard(long score)
 	{
-		string text = "YOUR_LEADERBOARD_ID";
+		string text = leaderBoardIdIos;
 		if (isAuthenticated())
 		{
 			Debug.Log("Reporting score " + score + " on leaderboard " + text);

@@ -121,7 +121,7 @@ public class TargetRotate : MonoBehaviour
             else
             {
                 // Eases from the old speed to the new one over Tdirect seconds along a quarter
-                // sine wave. This speed is per frame, not scaled by deltaTime.
+                // sine wave.
                 speed = vCurrent + (vDirect - vCurrent) * Mathf.Sin(time * Mathf.PI / (2 * Tdirect));
             }
 
@@ -131,7 +131,7 @@ public class TargetRotate : MonoBehaviour
             speed = vDirect;
             vCurrent = vDirect;
         }
-        transform.Rotate(new Vector3(0, 0, speed));
+        transform.Rotate(new Vector3(0, 0, speed * Time.deltaTime * 50));
     }
 
     private void Rotate3()

@@ -35,12 +35,13 @@ public class UIKnifePool : MonoBehaviour
 
     public void DisAciveKnife(int num)
     {
-        // Resets the stacking height and returns used icons to the pool parent; icons stay active,
-        // and only their tint is reset.
+        // Resets the stacking height and returns used icons to the pool parent, hidden as CreatePool
+        // leaves them; ActiveKnifeOnUI shows the ones the next stage needs. Tints are reset too.
         y = -650;
         for (int i = 0; i < usedPoolUi.Count; i++)
         {
             usedPoolUi[i].transform.SetParent(transform, false);
+            usedPoolUi[i].SetActive(false);
         }
         usedPoolUi.Clear();
 

@@ -69,6 +69,8 @@ namespace GoogleMobileAds.Api
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         });
+
+        public void Destroy() => Console.WriteLine("Ad stand-in: AdMob interstitial destroyed");
     }
 
     /// <summary>One instance for the whole app, as in the plug-in.</summary>

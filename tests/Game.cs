@@ -119,11 +119,15 @@ public sealed class Game : IDisposable
         Play();
     }
 
-    /// <summary>Every knife sticks; the next stage starts 1.8 s later and takes taps 0.3 s after.</summary>
+    /// <summary>Every knife shown sticks, the last one breaking the target; the next stage starts
+    /// 1.8 s later and takes taps 0.3 s after.</summary>
     public void ClearStage()
     {
         while (this["knives"] > 0)
-            Throw();
+        {
+            bool last = this["knives"] == 1;
+            Assert.Equal(last, Throw()["fx"].Contains("sound:win"));
+        }
         Send("wait 2.1");
     }
 

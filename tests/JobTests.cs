@@ -93,6 +93,9 @@ public class JobTests
         Assert.Equal("STAGE 2", game.Screen["stage"]);
         Assert.InRange(game["knives"], 6, 9);
         Assert.InRange(game["fruit"], 0, 8);
+        // A stage with fewer knives than the one before shows only its own icons.
+        game.ClearStage();
+        game.ClearStage();
     }
 
     [Fact]
@@ -124,7 +127,7 @@ public class JobTests
         Assert.Equal("game over", game.Panel);
         Assert.Equal(game["score"], game["best"]);
         Assert.Contains("\"highscore\":\"" + game["score"] + "\"", File.ReadAllText(game.Prefs));
-        Assert.Equal(1, game.Count("Reporting score " + game["score"]));
+        Assert.Equal(1, game.Count("Reporting score " + game["score"] + " on leaderboard best_score_knifehit"));
         Assert.Equal("playing", game.Send("wait 0.1")["video"]);
         Assert.Equal("off", game.Send("shop")["video"]);
     }

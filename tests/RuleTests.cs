@@ -180,10 +180,14 @@ public class RuleTests
         }
         Host.Frame();
         rotate.StartValue(8, 2, 1);
-        // Mode 1: a speed per frame, 2 degrees in its first 8 s cycle, then eased to one in [1, 2].
+        // Mode 1: 100 degrees a second in its first 8 s cycle at any frame rate, then eased to 50 to 100.
+        Host.frameStep = 1f / 30;
+        float[] halfRate = Turns(1, 3);
+        Host.frameStep = 1f / 60;
+        Assert.All(halfRate, t => Assert.Equal(100f / 30, t, 3));
         float[] steady = Turns(1, 600);
-        Assert.All(steady[..470], t => Assert.Equal(2, t, 3));
-        Assert.InRange(steady[^1], 0.999f, 2.001f);
+        Assert.All(steady[..470], t => Assert.Equal(100f / 60, t, 3));
+        Assert.InRange(steady[^1], 50f / 60 - 0.001f, 100f / 60 + 0.001f);
         // Mode 2: slows down and speeds up again without reversing.
         float[] pulse = Turns(2, 480);
         Assert.All(pulse, t => Assert.True(t >= -0.001f));

@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -231,6 +232,12 @@ namespace UnityEngine
         internal static Scene building;
         static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
         static List<Action> posted = new List<Action>();
+        /// <summary>The main thread's context, as Unity's: what is posted to it runs on the next frame.</summary>
+        class MainThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => Host.Post(() => d(state));
+        }
+        static readonly SynchronizationContext mainThread = new MainThreadContext();
         static double time;
         static int frameCount;
 
@@ -274,6 +281,7 @@ namespace UnityEngine
         public static void Frame()
         {
             frameCount++;
+            SynchronizationContext.SetSynchronizationContext(mainThread);
             Time.deltaTime = frameStep * Time.timeScale;
             time += Time.deltaTime;
             foreach (int index in toLoad.ToArray())
