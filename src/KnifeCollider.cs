@@ -12,7 +12,7 @@ public class KnifeCollider : MonoBehaviour
 	{
 		// Hitting a used knife ends the game, except when the second child of this knife's parent
 		// is named KnifeParent.
-		if (c.gameObject.tag == "used" && base.transform.parent.GetChild(1).name != "KnifeParent")
+		if (c.gameObject.tag == "used" && transform.parent.GetChild(1).name != "KnifeParent")
 		{
 			GameOver();
 		}
@@ -25,12 +25,12 @@ public class KnifeCollider : MonoBehaviour
 	private void KnifeHitTarget(Collision2D c)
 	{
 		// Tagged used so that later knives hitting this one end the game.
-		base.transform.tag = "used";
+		transform.tag = "used";
 		c.transform.parent.parent.GetChild(3).GetComponent<ParticleSystem>().Play();
 		GetComponent<Rigidbody2D>().velocity = Vector3.zero;
 		GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
 		// The knife is parented to the target's rotating child so it turns with the target.
-		base.transform.parent = c.transform.parent.GetChild(1).transform;
+		transform.parent = c.transform.parent.GetChild(1);
 		c.transform.parent.GetComponent<TargetRotate>().isChangeRorate = true;
 		c.transform.parent.GetComponent<TargetRotate>().timeChange = 0.5f;
 		GetComponentInParent<ScoreManager>().AddScore();
@@ -47,11 +47,11 @@ public class KnifeCollider : MonoBehaviour
 		{
 			return;
 		}
-		base.transform.tag = "knife";
-		base.transform.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
+		transform.tag = "knife";
+		transform.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
 		GetComponentInParent<GameManager>().target.GetComponent<TargetRotate>().enabled = false;
 		print("Game Over");
-		base.transform.GetComponent<Rigidbody2D>().freezeRotation = false;
+		transform.GetComponent<Rigidbody2D>().freezeRotation = false;
 		GetComponent<BoxCollider2D>().enabled = false;
 		// With a second chance available, the fall, game-over sound and game-over screen below are
 		// all skipped.
@@ -63,14 +63,14 @@ public class KnifeCollider : MonoBehaviour
 		GetComponentInParent<SceneController>().Playaudio(3);
 		GetComponentInParent<SceneController>().GameOver();
 		isRotate = true;
-		base.transform.GetComponent<Rigidbody2D>().velocity = new Vector3(0f, -30f, 0f);
+		transform.GetComponent<Rigidbody2D>().velocity = new Vector3(0f, -30f, 0f);
 	}
 
 	private void OnTriggerEnter2D(Collider2D c)
 	{
 		// Apples are only collected by a knife still in flight, tagged knife; stuck knives are
 		// tagged used.
-		if (c.tag == "item" && base.gameObject.tag == "knife")
+		if (c.tag == "item" && gameObject.tag == "knife")
 		{
 			GetComponentInParent<SceneController>().Playaudio(4);
 			GameObject.Find("Pool").transform.GetChild(2).GetComponent<ItemFullPool>()
@@ -105,12 +105,12 @@ public class KnifeCollider : MonoBehaviour
 		{
 			// Velocity is reset every frame so the knife keeps falling straight down while it
 			// spins.
-			base.transform.GetComponent<Rigidbody2D>().velocity = new Vector3(0f, -30f, 0f);
-			base.transform.Rotate(new Vector3(0f, 0f, Random.Range(0f, 10f)));
+			transform.GetComponent<Rigidbody2D>().velocity = new Vector3(0f, -30f, 0f);
+			transform.Rotate(new Vector3(0f, 0f, Random.Range(0f, 10f)));
 		}
 		else if (randomRotate)
 		{
-			base.transform.Rotate(new Vector3(0f, 0f, zRotate));
+			transform.Rotate(new Vector3(0f, 0f, zRotate));
 		}
 	}
 
@@ -127,26 +127,26 @@ public class KnifeCollider : MonoBehaviour
 		GetComponent<Rigidbody2D>().freezeRotation = false;
 		float x = 0f;
 		float y = 0f;
-		float num = Random.Range(-15f, -10f);
-		float num2 = Random.Range(10f, 15f);
-		float num3 = Random.Range(10f, 20f);
-		float num4 = Random.Range(-20f, -10f);
+		float leftX = Random.Range(-15f, -10f);
+		float rightX = Random.Range(10f, 15f);
+		float upY = Random.Range(10f, 20f);
+		float downY = Random.Range(-20f, -10f);
 		if (index < maxKnifeUsed / 2)
 		{
-			y = num3;
+			y = upY;
 		}
 		else
 		{
-			y = num4;
+			y = downY;
 		}
-		int num5 = Random.Range(0, 2);
-		if (num5 == 0)
+		int side = Random.Range(0, 2);
+		if (side == 0)
 		{
-			x = num;
+			x = leftX;
 		}
 		else
 		{
-			x = num2;
+			x = rightX;
 		}
 		GetComponent<Rigidbody2D>().velocity = new Vector2(x, y);
 		zRotate = Random.Range(-5f, 5f);
