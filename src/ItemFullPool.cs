@@ -28,11 +28,11 @@ public class ItemFullPool : MonoBehaviour
 		for (int i = 0; i < maxApple; i++)
 		{
 			// Apples start far off-screen and hidden so they never show or collide until placed.
-			GameObject gameObject = Object.Instantiate(ItemFullPrefab, new Vector3(-10f, -10f, -100f), Quaternion.Euler(0f, 0f, 180f));
-			gameObject.transform.SetParent(base.transform, false);
-			gameObject.SetActive(false);
-			PoolItem.Add(gameObject);
-			listAllapple.Add(gameObject);
+			GameObject apple = Object.Instantiate(ItemFullPrefab, new Vector3(-10f, -10f, -100f), Quaternion.Euler(0f, 0f, 180f));
+			apple.transform.SetParent(transform, false);
+			apple.SetActive(false);
+			PoolItem.Add(apple);
+			listAllapple.Add(apple);
 		}
 	}
 
@@ -45,26 +45,26 @@ public class ItemFullPool : MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = base.transform.parent.parent.GetChild(1).GetChild(2).gameObject;
+		GameObject appleParent = transform.parent.parent.GetChild(1).GetChild(2).gameObject;
 		// The target has nine evenly spaced slots; an apple goes into a slot only if its index was
 		// picked below.
-		int num = 9;
+		int slots = 9;
 		List<int> list = new List<int>();
 		if (appleActive != 9)
 		{
-			int num2 = 0;
+			int draws = 0;
 			// Draws distinct slot indices; the 100-draw cap ends the loop even when appleActive is
 			// above nine, leaving fewer apples than asked.
 			do
 			{
-				int item = Random.Range(0, 9);
-				if (!list.Contains(item))
+				int slot = Random.Range(0, 9);
+				if (!list.Contains(slot))
 				{
-					list.Add(item);
+					list.Add(slot);
 				}
-				num2++;
+				draws++;
 			}
-			while (list.Count != appleActive && num2 < 100);
+			while (list.Count != appleActive && draws < 100);
 		}
 		else
 		{
@@ -73,7 +73,7 @@ public class ItemFullPool : MonoBehaviour
 				list.Add(i);
 			}
 		}
-		for (int j = 0; j < num; j++)
+		for (int j = 0; j < slots; j++)
 		{
 			if (!list.Contains(j))
 			{
@@ -81,21 +81,21 @@ public class ItemFullPool : MonoBehaviour
 			}
 			// Slot angle in radians; slot 3 of 9 gives 2.094, which puts the apple at (2.3*sin,
 			// 2.3*cos) = (1.99, -1.15).
-			float f = 6.28318548f * (float)j / (float)num;
-			float x = 2.3f * Mathf.Sin(f);
-			float y = 2.3f * Mathf.Cos(f);
-			GameObject gameObject2 = PoolItem[0];
-			gameObject2.SetActive(true);
-			gameObject2.transform.localPosition = new Vector3(x, y, 0f);
-			// 57.29578 converts radians to degrees, so each apple faces the target centre.
-			gameObject2.transform.localRotation = Quaternion.Euler(0f, 0f, 180f - 57.29578f * f);
-			gameObject2.transform.SetParent(gameObject.transform, false);
+			float angle = 2f * Mathf.PI * j / slots;
+			float x = 2.3f * Mathf.Sin(angle);
+			float y = 2.3f * Mathf.Cos(angle);
+			GameObject apple = PoolItem[0];
+			apple.SetActive(true);
+			apple.transform.localPosition = new Vector3(x, y, 0f);
+			// Turned by the slot angle in degrees, so each apple faces the target centre.
+			apple.transform.localRotation = Quaternion.Euler(0f, 0f, 180f - Mathf.Rad2Deg * angle);
+			apple.transform.SetParent(appleParent.transform, false);
 			// PoolItem[0] must exist for each chosen slot; at most nine slots are used, which fits
 			// the default maxApple of 10.
 			PoolItem.RemoveAt(0);
-			PoolItemUsed.Add(gameObject2);
+			PoolItemUsed.Add(apple);
 		}
-		gameObject.transform.localRotation = Quaternion.Euler(0f, 0f, 20f);
+		appleParent.transform.localRotation = Quaternion.Euler(0f, 0f, 20f);
 	}
 
 	public void FlyingUsed()
@@ -113,25 +113,25 @@ public class ItemFullPool : MonoBehaviour
 		PoolItem.Clear();
 		for (int i = 0; i < listAllapple.Count; i++)
 		{
-			GameObject gameObject = listAllapple[i];
+			GameObject apple = listAllapple[i];
 			// A body is added only when missing so that the velocity reset and Destroy below
 			// always have a component to act on.
-			if (gameObject.GetComponent<Rigidbody2D>() == null)
+			if (apple.GetComponent<Rigidbody2D>() == null)
 			{
-				gameObject.AddComponent<Rigidbody2D>();
+				apple.AddComponent<Rigidbody2D>();
 			}
-			gameObject.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-			Object.Destroy(gameObject.GetComponent<Rigidbody2D>());
-			Object.Destroy(gameObject.GetComponent<DestroyItem>());
-			gameObject.transform.localPosition = new Vector3(-10f, -10f, -100f);
+			apple.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+			Object.Destroy(apple.GetComponent<Rigidbody2D>());
+			Object.Destroy(apple.GetComponent<DestroyItem>());
+			apple.transform.localPosition = new Vector3(-10f, -10f, -100f);
 			// Each apple is moved under TempParent first and then all are moved back under this
 			// pool in the loop below.
-			gameObject.transform.SetParent(GameObject.Find("TempParent").transform, false);
-			PoolItem.Add(gameObject);
+			apple.transform.SetParent(GameObject.Find("TempParent").transform, false);
+			PoolItem.Add(apple);
 		}
 		for (int j = 0; j < PoolItem.Count; j++)
 		{
-			PoolItem[j].transform.SetParent(base.transform, false);
+			PoolItem[j].transform.SetParent(transform, false);
 		}
 	}
 
@@ -140,7 +140,7 @@ public class ItemFullPool : MonoBehaviour
 	/// </summary>
 	public void ChangeUsedToPoolWhenColliderWithKnife(GameObject current)
 	{
-		current.transform.SetParent(base.transform, false);
+		current.transform.SetParent(transform, false);
 		current.transform.localPosition = new Vector3(-10f, -10f, -100f);
 		current.SetActive(false);
 		PoolItemUsed.Remove(current);

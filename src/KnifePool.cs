@@ -36,11 +36,11 @@ public class KnifePool : MonoBehaviour
 	{
 		for (int i = 0; i < maxPool; i++)
 		{
-			GameObject gameObject = Object.Instantiate(OjbPrefab, origin, Quaternion.identity);
-			gameObject.transform.parent = base.transform;
-			gameObject.SetActive(false);
-			PoolPrefab.Add(gameObject);
-			listAll.Add(gameObject);
+			GameObject knife = Object.Instantiate(OjbPrefab, origin, Quaternion.identity);
+			knife.transform.parent = transform;
+			knife.SetActive(false);
+			PoolPrefab.Add(knife);
+			listAll.Add(knife);
 		}
 	}
 
@@ -50,7 +50,7 @@ public class KnifePool : MonoBehaviour
 	public void getKnife(Sprite s)
 	{
 		int index = 0;
-		PoolPrefab[index].gameObject.SetActive(true);
+		PoolPrefab[index].SetActive(true);
 		// Each use adds a new KnifeCollider, which ChangeUsedToPool removes again.
 		PoolPrefab[index].AddComponent<KnifeCollider>();
 		PoolPrefab[index].GetComponent<Animator>().enabled = true;
@@ -74,29 +74,29 @@ public class KnifePool : MonoBehaviour
 		PoolPrefab.Clear();
 		for (int i = 0; i < listAll.Count; i++)
 		{
-			GameObject gameObject = listAll[i];
-			gameObject.transform.localPosition = origin;
-			gameObject.transform.transform.SetParent(GameObject.Find("TempParent").transform, false);
-			gameObject.GetComponent<Animator>().enabled = false;
-			gameObject.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
-			gameObject.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
-			gameObject.transform.tag = "knife";
-			gameObject.GetComponent<BoxCollider2D>().enabled = true;
-			gameObject.GetComponent<BoxCollider2D>().isTrigger = true;
-			gameObject.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
-			gameObject.SetActive(false);
-			if (gameObject.GetComponent<KnifeCollider>() != null)
+			GameObject knife = listAll[i];
+			knife.transform.localPosition = origin;
+			knife.transform.SetParent(GameObject.Find("TempParent").transform, false);
+			knife.GetComponent<Animator>().enabled = false;
+			knife.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
+			knife.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
+			knife.transform.tag = "knife";
+			knife.GetComponent<BoxCollider2D>().enabled = true;
+			knife.GetComponent<BoxCollider2D>().isTrigger = true;
+			knife.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+			knife.SetActive(false);
+			if (knife.GetComponent<KnifeCollider>() != null)
 			{
-				Object.Destroy(gameObject.GetComponent<KnifeCollider>());
+				Object.Destroy(knife.GetComponent<KnifeCollider>());
 			}
 			// Brings alpha back to 1 and keeps the RGB values.
-			gameObject.GetComponent<SpriteRenderer>().color = getColor(gameObject.GetComponent<SpriteRenderer>().color);
-			gameObject.GetComponent<Rigidbody2D>().freezeRotation = true;
-			PoolPrefab.Add(gameObject);
+			knife.GetComponent<SpriteRenderer>().color = getColor(knife.GetComponent<SpriteRenderer>().color);
+			knife.GetComponent<Rigidbody2D>().freezeRotation = true;
+			PoolPrefab.Add(knife);
 		}
 		for (int j = 0; j < PoolPrefab.Count; j++)
 		{
-			PoolPrefab[j].transform.SetParent(base.transform, false);
+			PoolPrefab[j].transform.SetParent(transform, false);
 		}
 	}
 
@@ -114,22 +114,22 @@ public class KnifePool : MonoBehaviour
 		}
 		// Pre-placed knives use the same nine-slot layout as the apples, at radius 2 instead of
 		// 2.3.
-		GameObject gameObject = base.transform.parent.parent.GetChild(1).GetChild(1).gameObject;
-		int num = 9;
+		GameObject knifeParent = transform.parent.parent.GetChild(1).GetChild(1).gameObject;
+		int slots = 9;
 		List<int> list = new List<int>();
 		if (knifeOntarget != 9)
 		{
-			int num2 = 0;
+			int draws = 0;
 			do
 			{
-				int item = Random.Range(0, 9);
-				if (!list.Contains(item))
+				int slot = Random.Range(0, 9);
+				if (!list.Contains(slot))
 				{
-					list.Add(item);
+					list.Add(slot);
 				}
-				num2++;
+				draws++;
 			}
-			while (list.Count != knifeOntarget && num2 < 100);
+			while (list.Count != knifeOntarget && draws < 100);
 		}
 		else
 		{
@@ -138,28 +138,28 @@ public class KnifePool : MonoBehaviour
 				list.Add(i);
 			}
 		}
-		for (int j = 0; j < num; j++)
+		for (int j = 0; j < slots; j++)
 		{
 			if (!list.Contains(j))
 			{
 				continue;
 			}
-			float f = 6.28318548f * (float)j / (float)num;
-			float x = 2f * Mathf.Sin(f);
-			float y = 2f * Mathf.Cos(f);
-			GameObject gameObject2 = PoolPrefab[0].gameObject;
-			gameObject2.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-			gameObject2.GetComponent<BoxCollider2D>().isTrigger = false;
+			float angle = 2f * Mathf.PI * j / slots;
+			float x = 2f * Mathf.Sin(angle);
+			float y = 2f * Mathf.Cos(angle);
+			GameObject knife = PoolPrefab[0];
+			knife.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+			knife.GetComponent<BoxCollider2D>().isTrigger = false;
 			// Tagged used and made kinematic and solid, so a thrown knife that hits one ends the
 			// game.
-			gameObject2.tag = "used";
-			gameObject2.GetComponent<SpriteRenderer>().sprite = defaultKnifeOntarget;
-			gameObject2.transform.localPosition = new Vector3(x, y, 0f);
-			gameObject2.transform.localRotation = Quaternion.Euler(0f, 0f, 180f - 57.29578f * f);
-			gameObject2.transform.SetParent(gameObject.transform, false);
-			gameObject2.SetActive(true);
-			poolUsed.Add(gameObject2);
-			PoolPrefab.Remove(gameObject2);
+			knife.tag = "used";
+			knife.GetComponent<SpriteRenderer>().sprite = defaultKnifeOntarget;
+			knife.transform.localPosition = new Vector3(x, y, 0f);
+			knife.transform.localRotation = Quaternion.Euler(0f, 0f, 180f - Mathf.Rad2Deg * angle);
+			knife.transform.SetParent(knifeParent.transform, false);
+			knife.SetActive(true);
+			poolUsed.Add(knife);
+			PoolPrefab.Remove(knife);
 		}
 	}
 }
