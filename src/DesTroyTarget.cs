@@ -21,10 +21,10 @@ public class DesTroyTarget : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        Destroy();
+        Spin();
 	}
 
-    void Destroy()
+    void Spin()
     {
         // Turns by direc degrees on every frame, so a direc of zero means the piece does not spin.
         transform.Rotate(new Vector3(0, 0, direc));

@@ -216,8 +216,8 @@ public class GameManager : MonoBehaviour {
         for (int i = 0; i < transform.GetChild(2).childCount; i++)
         {
             // originWin needs an entry for each fragment, or the indexing fails.
-            transform.GetChild(2).GetChild(i).transform.localPosition = originWin[i];
-            transform.GetChild(2).GetChild(i).transform.localRotation = Quaternion.Euler(Vector3.zero);
+            transform.GetChild(2).GetChild(i).localPosition = originWin[i];
+            transform.GetChild(2).GetChild(i).localRotation = Quaternion.Euler(Vector3.zero);
         }
 
         itemScript.ChangeToPoolWhenWin();

@@ -30,7 +30,7 @@ public class HalfApplePool : MonoBehaviour {
         for (int i = 0; i < maxApple; i++)
         {
             // Spawns far behind the camera and inactive until used.
-            GameObject apple = Instantiate(Half_ApplePrefab, new Vector3(-1, -1, -1000), Quaternion.identity) as GameObject;
+            GameObject apple = Instantiate(Half_ApplePrefab, new Vector3(-1, -1, -1000), Quaternion.identity);
 
             apple.transform.SetParent(transform, false);
             apple.SetActive(false);
@@ -45,23 +45,23 @@ public class HalfApplePool : MonoBehaviour {
         // Returns every apple to the free pool before picking, so each level starts clean.
         DisActive();
         //tao mui kiem cho object trai tao khi pool
-        GameObject knifeObj = transform.parent.parent.GetChild(4).gameObject;
+        GameObject halfAppleHolder = transform.parent.parent.GetChild(4).gameObject;
         // Always takes the first free apple. max must not be more than 10, or the list runs out.
         for (int i = 0; i < max; i++)
         {
-            GameObject pool = Pool_half_apple[0];
+            GameObject apple = Pool_half_apple[0];
             
-            pool.transform.localPosition = new Vector3(0, 1, 0);
-            for(int j = 0; j < pool.transform.childCount; j++)
+            apple.transform.localPosition = new Vector3(0, 1, 0);
+            for(int j = 0; j < apple.transform.childCount; j++)
             {
                 // A new DestroyHalfItem is added to each half. DisActive removes these scripts, so
                 // each apple carries only one at a time.
-                pool.transform.GetChild(j).gameObject.AddComponent<DestroyHalfItem>();
+                apple.transform.GetChild(j).gameObject.AddComponent<DestroyHalfItem>();
             }
-            pool.transform.SetParent(knifeObj.transform, false);
+            apple.transform.SetParent(halfAppleHolder.transform, false);
             // change to pool use
-            HalfPoolUsed.Add(pool);
-            Pool_half_apple.Remove(pool);
+            HalfPoolUsed.Add(apple);
+            Pool_half_apple.Remove(apple);
         }
     }
     private void DisActive()
@@ -100,15 +100,15 @@ public class HalfApplePool : MonoBehaviour {
 
     public void ActiveItem()
     {
-        GameObject itemFull = transform.parent.parent.GetChild(4).gameObject;
+        GameObject halfAppleHolder = transform.parent.parent.GetChild(4).gameObject;
         // index counts the apples revealed so far, so the calls must not be more than the apples
         // placed on the target.
-        itemFull.transform.GetChild(index).gameObject.SetActive(true);
-        for(int i = 0; i < itemFull.transform.GetChild(index).childCount; i++)
+        halfAppleHolder.transform.GetChild(index).gameObject.SetActive(true);
+        for(int i = 0; i < halfAppleHolder.transform.GetChild(index).childCount; i++)
         {
             // Sends child 0 left and child 1 right. Calling this after SetActive means getStart
             // runs before Start.
-            itemFull.transform.GetChild(index).GetChild(i).GetComponent<DestroyHalfItem>().getStart(i);
+            halfAppleHolder.transform.GetChild(index).GetChild(i).GetComponent<DestroyHalfItem>().getStart(i);
         }
         index++;
     }

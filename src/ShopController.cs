@@ -43,7 +43,7 @@ public class ShopController : MonoBehaviour
 
     private void Create()
     {
-        GameObject parent =(transform.GetChild(3).GetChild(0)).gameObject ;
+        GameObject parent = transform.GetChild(3).GetChild(0).gameObject;
         // Four columns (x -370, -120, 130, 380) by five rows (y 500 down to -500): 20 items, so
         // knifeSprite needs at least 20 entries.
         for (int k = -370; k < 381; k += 250)

@@ -60,7 +60,7 @@ public class UIKnifePool : MonoBehaviour
             PoolUi[i].transform.localPosition = new Vector3(-480, y, 0);
             // Icons stack upward 70 units apart from y -650.
             y += 70;
-            usedPoolUi.Add(PoolUi[i].gameObject);
+            usedPoolUi.Add(PoolUi[i]);
         }
     }
 }
