@@ -85,7 +85,6 @@ public class AdsManager : MonoBehaviour
     /// and declining the second chance.
     /// </summary>
     bool isRewardWatched = false;
-    static AudienceNetwork.FBRewardedVideoAdBridgeCallback fq;
     string json = string.Empty;
 
     void Start()
@@ -153,11 +152,11 @@ public class AdsManager : MonoBehaviour
     {
         print("AdsLog: check to show inter");
 
-        long lastTime = GlobalCountDown.currentTimeMillis();
-        long timtShowAds = PlayerPrefsX.GetLong("time_show_ads");
+        long now = GlobalCountDown.currentTimeMillis();
+        long lastShown = PlayerPrefsX.GetLong("time_show_ads");
         // Example: last shown at 1,000,000 ms, now 1,200,000 ms, gap 300,000 ms; 200,000 is not
         // greater than the gap, so nothing is shown and nothing is requested.
-        if (lastTime - timtShowAds > time_show_ads)
+        if (now - lastShown > time_show_ads)
         {
             
             // Audience Network is preferred whenever it has a loaded ad, whatever adsCat says;

@@ -4,11 +4,6 @@ using UnityEngine;
 
 public class LeaderBoard : MonoBehaviour
 {
-	/// <summary>
-	/// so is not used anywhere in this class.
-	/// </summary>
-	private static System.Action<bool> so;
-
 	public static string leaderBoardIdIos = "best_score_knifehit";
 
 	private void Start()
@@ -47,11 +42,10 @@ public class LeaderBoard : MonoBehaviour
 	/// </summary>
 	public static void AddScoreToLearderBoard(long score)
 	{
-		string text = leaderBoardIdIos;
 		if (isAuthenticated())
 		{
-			Debug.Log("Reporting score " + score + " on leaderboard " + text);
-			Social.ReportScore(score, text, delegate(bool success)
+			Debug.Log("Reporting score " + score + " on leaderboard " + leaderBoardIdIos);
+			Social.ReportScore(score, leaderBoardIdIos, delegate(bool success)
 			{
 				if (success)
 				{

@@ -5,8 +5,6 @@ using UnityEngine;
 
 namespace AudienceNetwork
 {
-    public delegate void FBRewardedVideoAdBridgeCallback();
-
     public enum AdSize { BANNER_HEIGHT_50 }
     public enum AdPosition { TOP, BOTTOM }
 
