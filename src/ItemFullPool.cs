@@ -50,14 +50,14 @@ public class ItemFullPool : MonoBehaviour
 		// picked below.
 		int slots = 9;
 		List<int> list = new List<int>();
-		if (appleActive != 9)
+		if (appleActive != slots)
 		{
 			int draws = 0;
 			// Draws distinct slot indices; the 100-draw cap ends the loop even when appleActive is
 			// above nine, leaving fewer apples than asked.
 			do
 			{
-				int slot = Random.Range(0, 9);
+				int slot = Random.Range(0, slots);
 				if (!list.Contains(slot))
 				{
 					list.Add(slot);
@@ -68,7 +68,7 @@ public class ItemFullPool : MonoBehaviour
 		}
 		else
 		{
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < slots; i++)
 			{
 				list.Add(i);
 			}

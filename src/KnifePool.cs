@@ -117,12 +117,12 @@ public class KnifePool : MonoBehaviour
 		GameObject knifeParent = transform.parent.parent.GetChild(1).GetChild(1).gameObject;
 		int slots = 9;
 		List<int> list = new List<int>();
-		if (knifeOntarget != 9)
+		if (knifeOntarget != slots)
 		{
 			int draws = 0;
 			do
 			{
-				int slot = Random.Range(0, 9);
+				int slot = Random.Range(0, slots);
 				if (!list.Contains(slot))
 				{
 					list.Add(slot);
@@ -133,7 +133,7 @@ public class KnifePool : MonoBehaviour
 		}
 		else
 		{
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < slots; i++)
 			{
 				list.Add(i);
 			}
